@@ -1,0 +1,27 @@
+using System;
+using System.Web;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Controls.Html;
+using Welririx.Core;
+
+
+namespace Welririx.Billing
+{
+	/// <summary>
+	///		Summary description for DisputeAssignPage.
+	/// </summary>
+	public class DisputeAssignPage : Page
+	{
+
+		/// <summary>
+		/// Nothing happens here; the page logic lives in DisputeAssignApplet.
+		/// </summary>
+		protected void Page_Load(object sender, EventArgs e)
+		{
+
+		}
+	}
+}
