@@ -4,7 +4,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Controls.Html;
 using Welririx.Core;
 
 
@@ -15,6 +14,9 @@ namespace Welririx.Billing
 	/// </summary>
 	public class DisputeAssignPage : Page
 	{
+		protected EditBox ebAssignTo, ebAssignedToFullName, ebAssignedOn;
+		protected HTMLComments htcAssignDispute;
+		protected Welririx.UI.Web.Controls.Button btnSave, btnClose;
 
 		/// <summary>
 		/// Nothing happens here; the page logic lives in DisputeAssignApplet.

@@ -4,7 +4,6 @@ namespace Welririx.Billing
 	using System.Web;
 	using System.Web.UI;
 	using System.Web.UI.HtmlControls;
-	using Welririx.UI;
 	using Welririx.Core;
 	using Welririx.Core.Business;
 	using Welririx.Core.AccessControl;
@@ -45,7 +44,7 @@ namespace Welririx.Billing
 
 		protected Label lblType;
 
-		protected Label lblTypeValue;
+		protected Label lblDisputeTypeName;
 
 		protected EditBox ebReason;
 
@@ -65,7 +64,11 @@ namespace Welririx.Billing
 
 		protected GroupArea gaComments;
 
-		protected HTMLComments htcAssignDispute;
+		protected HTMLComments htcDisputeComments;
+
+		protected EditBox ebReasonDescription, ebAssignedToName, ebDisputedByName, ebResolutionType, ebResolvedByName;
+
+		protected Label lblResolve;
 		
 		protected void Page_Load(object sender, System.EventArgs e)
 		{

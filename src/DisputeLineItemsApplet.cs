@@ -9,7 +9,6 @@ namespace Welririx.Billing
     using Welririx.Core;
     using Welririx.Core.Business;
     using Welririx.Core.AccessControl;
-    using Welririx.UI;
     using Welririx.UI.Web.Controls;
     using Welririx.UI.Web.Events;
     using Welririx.Resources;

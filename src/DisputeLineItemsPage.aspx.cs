@@ -4,7 +4,6 @@ namespace Welririx.Billing
 	using System.Web;
 	using System.Web.UI;
 	using System.Web.UI.HtmlControls;
-	using Welririx.UI;
 	using Welririx.UI.Web.Controls;
 	using Welririx.UI.Web.Events;
 

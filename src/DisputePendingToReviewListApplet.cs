@@ -13,7 +13,6 @@ using Welririx.Resources;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Render;
 
 namespace Welririx.Billing {
   /// <summary>

@@ -4,8 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Render;
-using Header = Welririx.UI.Web.Render.Header;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
@@ -21,8 +19,10 @@ namespace Welririx.Billing {
     protected System.Web.UI.HtmlControls.HtmlForm form1;
     protected GroupArea gaResolve;
     protected EditBox ebResolution;
+    protected EditBox ebResolutionDesc;
     protected EditBox ebResolvedDate;
     protected EditBox ebResolvedBy;
+    protected EditBox ebResolvedByFullName;
     protected GroupArea gaComments;
 
     /// <summary>

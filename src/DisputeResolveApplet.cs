@@ -5,7 +5,6 @@ using System.Collections;
 
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.ServerApplication;
 using Welririx.Core.AccessControl;
 using Welririx.Resources;
 using Welririx.UI.Web;

@@ -6,13 +6,10 @@ namespace Welririx.Billing
 	using Welririx.Core;
 	using Welririx.Core.AccessControl;
 	using Welririx.Core.Business;
-	using Welririx.Core.Searching;
-	using Welririx.Core.ServerApplication;
 	using Welririx.Resources;
 	using Welririx.UI.Web;
 	using Welririx.UI.Web.Controls;
 	using Welririx.UI.Web.Events;
-    using Welririx.UI.UIClientApplication;
 
 	/// <summary>
 	/// Summary description for ManageDisputeApplet.
@@ -445,7 +442,7 @@ namespace Welririx.Billing
 						// Add reports through shouldStopProcessing whether the window may close.
 						// For a bill or line item dispute a false value keeps the window open and
 						// shows the partial-permission message instead.
-						result += dispute.Add(includeWarnedLineItem, ignoreBillLineItemInUse, out shouldStopProcessing);
+						result += dispute.Add(includeWarnedLineItem, ignoreBillLineItemInUse, ref shouldStopProcessing);
 						if(result.IsSuccess)
 						{
 							// The keys are checked in the order bill, line item, payment, so when
@@ -540,7 +537,7 @@ namespace Welririx.Billing
 					result += dispute.Bill.LoadByKey();
 					if(result.IsSuccess)
 					{
-						result += dispute.Bill.CheckPendingStatesForBill(LineItemPendingStatus.Disputed, out iDisputeCnt, out iErrorCnt, out iWarnCnt);
+						result += dispute.Bill.CheckPendingStatesForBill(LineItemPendingStatus.Disputed, ref iDisputeCnt, ref iErrorCnt, ref iWarnCnt);
 					}
 					if(result.IsSuccess)
 					{
@@ -556,7 +553,7 @@ namespace Welririx.Billing
 						{
 							//Warning In state save the confirmation return to function will process.
 							bPendingStatesEncountered = true;
-							result += Strings.LoadLocalString(out sDisputeMessage, this, "WarningForDisputedBill");
+							result += Strings.LoadLocalString(ref sDisputeMessage, this, "WarningForDisputedBill");
 						}
 					}
 				}
@@ -582,14 +579,14 @@ namespace Welririx.Billing
 							{
 								//Warning In state save the confirmation return to function will process.
 								bPendingStatesEncountered = true;								
-								result += Strings.LoadLocalString(out sDisputeMessage, this, "WarningForDisputedLineItem");
+								result += Strings.LoadLocalString(ref sDisputeMessage, this, "WarningForDisputedLineItem");
 							}
 						}
 					}
 				}
 				if(bPendingStatesEncountered)
 				{
-					result += Strings.LoadLocalString(out sWarningTitle, this, "WarningTitle");
+					result += Strings.LoadLocalString(ref sWarningTitle, this, "WarningTitle");
 
 					// The box defaults to the cancel button, so dismissing it without a choice
 					// leaves the warned line items excluded.
@@ -609,7 +606,7 @@ namespace Welririx.Billing
 			Result result = Result.Success;
 			string sMessage = NullDefault.StringDefault;
 
-			result += Strings.LoadLocalString(out sMessage, this, p_sMsgID);	
+			result += Strings.LoadLocalString(ref sMessage, this, p_sMsgID);	
 			if(result.IsSuccess)
 			{
 				// An empty control ID shows an error message box; any other ID attaches the
@@ -648,7 +645,7 @@ namespace Welririx.Billing
 			if(p_iBillKey != NullDefault.IntDefault)
 			{
 				p_objDispute.Bill.BillKey = p_iBillKey;
-				result += Strings.LoadLocalString(out sPageTitle, this, "BILLPAGETitle");
+				result += Strings.LoadLocalString(ref sPageTitle, this, "BILLPAGETitle");
 			}
 			else
 			{
@@ -658,7 +655,7 @@ namespace Welririx.Billing
 			if(p_iLineItemKey != NullDefault.LongDefault)
 			{
 				p_objDispute.LineItem.LineItemKey = p_iLineItemKey;
-				result += Strings.LoadLocalString(out sPageTitle, this, "LINEITEMPAGETitle");
+				result += Strings.LoadLocalString(ref sPageTitle, this, "LINEITEMPAGETitle");
 			}
 			else
 			{
@@ -668,7 +665,7 @@ namespace Welririx.Billing
 			if(p_iPaymentKey != NullDefault.IntDefault)
 			{
 				p_objDispute.Payment.PaymentKey = p_iPaymentKey;
-				result += Strings.LoadLocalString(out sPageTitle, this, "PAYMENTPAGETitle");
+				result += Strings.LoadLocalString(ref sPageTitle, this, "PAYMENTPAGETitle");
 			}
 			else
 			{

@@ -5,7 +5,6 @@ namespace Welririx.Billing
 	using Welririx.UI.Web;
 	using Welririx.Core;
 	using Welririx.Core.Business;
-	using Welririx.Core.Searching;
 
 	using Welririx.UI.Web.Controls;
 

@@ -1,0 +1,11 @@
+CREATE TABLE employees (employee_id TEXT PRIMARY KEY, first_name TEXT NOT NULL, middle_name TEXT NOT NULL DEFAULT '', last_name TEXT NOT NULL, supervisor_id TEXT);
+CREATE TABLE employee_access (employee_id TEXT NOT NULL, access_id INTEGER NOT NULL);
+CREATE TABLE bills (bill_key INTEGER PRIMARY KEY, account TEXT NOT NULL, bill_date TEXT NOT NULL, amount NUMERIC NOT NULL);
+CREATE TABLE payments (payment_key INTEGER PRIMARY KEY, bill_key INTEGER NOT NULL, payment_date TEXT NOT NULL, amount NUMERIC NOT NULL);
+CREATE TABLE line_items (line_item_key INTEGER PRIMARY KEY, bill_key INTEGER NOT NULL, setup_code TEXT NOT NULL, description TEXT NOT NULL, type TEXT NOT NULL, service TEXT NOT NULL, amount NUMERIC NOT NULL, paid NUMERIC NOT NULL DEFAULT 0, disputed INTEGER NOT NULL DEFAULT 0);
+CREATE TABLE line_item_pending_states (line_item_key INTEGER NOT NULL, status TEXT NOT NULL, action TEXT NOT NULL);
+CREATE TABLE log_types (code TEXT PRIMARY KEY, description TEXT NOT NULL);
+CREATE TABLE dispute_reasons (code TEXT PRIMARY KEY, description TEXT NOT NULL, assigned_to TEXT, log_type TEXT);
+CREATE TABLE resolution_reasons (code TEXT PRIMARY KEY, description TEXT NOT NULL, log_type TEXT);
+CREATE TABLE disputes (dispute_key INTEGER PRIMARY KEY AUTOINCREMENT, bill_key INTEGER NOT NULL, line_item_key INTEGER NOT NULL, payment_key INTEGER NOT NULL, reason TEXT, assigned_to TEXT, assigned_on TEXT, disputed_by TEXT, disputed_on TEXT, resolution TEXT, resolved_by TEXT, resolved_on TEXT, comments TEXT NOT NULL DEFAULT '', resolution_comments TEXT NOT NULL DEFAULT '');
+CREATE TABLE dispute_log (log_key INTEGER PRIMARY KEY AUTOINCREMENT, dispute_key INTEGER NOT NULL, log_type TEXT NOT NULL, logged_by TEXT, logged_on TEXT NOT NULL, entry TEXT NOT NULL);
