@@ -15,7 +15,6 @@ namespace Welririx.Billing
 	public class DisputeAssignPage : Page
 	{
 		protected EditBox ebAssignTo, ebAssignedToFullName, ebAssignedOn;
-		protected HTMLComments htcAssignDispute;
 		protected Welririx.UI.Web.Controls.Button btnSave, btnClose;
 
 		/// <summary>

@@ -66,7 +66,7 @@ namespace Welririx.Billing
 
 		protected HTMLComments htcDisputeComments;
 
-		protected EditBox ebReasonDescription, ebAssignedToName, ebDisputedByName, ebResolutionType, ebResolvedByName;
+		protected EditBox ebReasonDescription, ebAssignedToName, ebDisputedByName, ebResolvedByName;
 
 		protected Label lblResolve;
 		

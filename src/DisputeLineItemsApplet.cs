@@ -370,6 +370,7 @@ namespace Welririx.Billing
                     if (iDispute != null)
                     {
                         iDispute.DisputedBy.EmployeeID = Converter.CastToString(gsEmp.SelectedRows[0].Cells.GetByInternalColumnID("EmployeeID").Value);
+                        rReturnValue += iDispute.DisputedBy.LoadByKey();
                         rReturnValue += SetControlValueContaining(m_DISPUTEDBYFULLNAMEEditBox, iDispute.DisputedBy.Name);
                     }
                     else
@@ -398,6 +399,7 @@ namespace Welririx.Billing
                     if (iDispute != null)
                     {
                         iDispute.AssignedTo.EmployeeID = Converter.CastToString(gsEmp.SelectedRows[0].Cells.GetByInternalColumnID("EmployeeID").Value);
+                        rReturnValue += iDispute.AssignedTo.LoadByKey();
                         rReturnValue += SetControlValueContaining(m_ASSIGNTODESCEditBox, iDispute.AssignedTo.Name);
                     }
                     else

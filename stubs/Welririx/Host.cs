@@ -121,9 +121,9 @@ namespace Welririx.UI.Web
 				else
 					Dispatch(sVerb, args, string.Join(" ", args.Skip(1)));
 			}
-			catch (IndexOutOfRangeException)
+			catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentOutOfRangeException || e is FormatException || e is InvalidOperationException)
 			{
-				Errors.Add("Missing argument for " + sVerb + ".");
+				Errors.Add("Missing or wrong argument for " + sVerb + ": no such row, control or value.");
 			}
 			return Render();
 		}
@@ -430,7 +430,7 @@ namespace Welririx.UI.Web
 			if (collection == null)
 				return new Result(this, 3, ResultSeverity.Error, "No search for this box.");
 			Result res = collection.LoadAll();
-			m_Search = new GridState(spec[1].Split(',').Select(sBind => new GridColumn(sBind.Split('.')[0], sBind) { Bind = sBind }).ToList());
+			m_Search = new GridState(spec[1].Split(',').Select(sBind => new GridColumn(sBind.Split('.')[0], sBind.Split('.')[0]) { Bind = sBind }).ToList());
 			m_Search.AddData(collection);
 			m_SearchWindow = p_Window;
 			m_SearchOnClose = p_OnClose;
