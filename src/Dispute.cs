@@ -141,7 +141,10 @@ namespace Welririx.Billing
 			Database.Execute(m_RESOLVE, DisputeKey, Resolution.Code, ResolvedBy.EmployeeID, ResolutionDateTime, ResolutionComments);
 			Database.Execute(m_CLEAR_DISPUTED, LineItem.LineItemKey, Bill.BillKey);
 			if (p_bIsLog)
+			{
+				res += Resolution.LoadByKey();
 				res += Log(Resolution.LogType.Code, "Resolved " + Resolution.Code);
+			}
 
 			return res;
 		}

@@ -10,10 +10,7 @@ namespace Welririx.Billing.Tests
 	{
 		public BusinessRulesTests()
 		{
-			TestDatabase.Create(TestDatabase.m_PEOPLE + @"
-INSERT INTO disputes (bill_key, line_item_key, payment_key, reason, assigned_to, disputed_by, resolution) VALUES
-	(1,1002,1,'DUP','E2','E1',NULL),(1,1,501,'DUP','E3','E2',NULL),(1,1,501,'DUP','E4','E1',NULL),(1,1,501,'DUP','E2','E1','FIX');
-");
+			TestDatabase.Create(TestDatabase.m_PEOPLE);
 		}
 
 		private static Dispute NewDispute(int p_iBillKey, long p_lLineItemKey, int p_iPaymentKey)

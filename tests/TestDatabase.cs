@@ -23,6 +23,8 @@ INSERT INTO payments VALUES (501,101,'2026-11-20',120);
 INSERT INTO line_items VALUES (1001,101,'SVC','Service fee','Charge','Phone',100,0,0),(1002,101,'EQP','Equipment','Charge','Phone',150,0,1),
 	(1003,101,'LATE','Late fee','Fee','Phone',50,0,0),(1004,101,'TAX','Tax','Tax','Phone',0,0,0),(1005,102,'SVC','Service fee','Charge','Data',50,0,0);
 INSERT INTO line_item_pending_states VALUES (1003,'Disputed','Immediate'),(1004,'Disputed','Pending'),(1004,'Undisputed','Pending');
+INSERT INTO disputes (bill_key, line_item_key, payment_key, reason, assigned_to, disputed_by, resolution) VALUES
+	(1,1002,1,'DUP','E2','E1',NULL),(1,1,501,'DUP','E3','E2',NULL),(1,1,501,'DUP','E4','E1',NULL),(1,1,501,'DUP','E2','E1','FIX');
 ";
 
 		public static void Create(string p_sRows)

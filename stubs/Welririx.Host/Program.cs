@@ -3,16 +3,15 @@
 using System;
 using System.IO;
 using Welririx.Core.DataAccess;
-using Welririx.UI.Web;
 
-namespace Welririx.Host
+namespace Welririx.UI.Web
 {
 	public static class Program
 	{
 		public static void Main(string[] p_aArgs)
 		{
 			string sDatabase = p_aArgs.Length > 0 ? p_aArgs[0] : "disputes.db";
-			Welririx.UI.Web.Host host = new Welririx.UI.Web.Host(sDatabase);
+			Host host = new Host(sDatabase);
 			if (!File.Exists(sDatabase))
 			{
 				Database.Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql")));
