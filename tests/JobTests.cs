@@ -202,5 +202,21 @@ namespace Welririx.Billing.Tests
 			Assert.Contains("ebResolvedByName = Ann B Lee", sScreen);
 			Assert.Contains("lblResolve = Resolve  (hidden)", sScreen);
 		}
+
+		[Fact]
+		public void J8ItemViewersOpenOnTheDisputedItemAndTheLineItemsReloadOnClose()
+		{
+			string sScreen = Run("login E1", "open DisputeInfoViewerApplet 1", "click lblDisputeTypeName");
+			Assert.Contains("Window: Line Item (ManageLineItemInfoviewerApplet)", sScreen);
+			Assert.Contains("ebLineItemCode = EQP  (disabled)", sScreen);
+
+			sScreen = Run("click btnClose", "click btnClose", "open DisputeLineItemsApplet 101 - -", "answer No", "zoom 1");
+			Assert.Contains("ebLineItemKey = 1001", sScreen);
+			Database.Execute("UPDATE line_items SET disputed = 1 WHERE line_item_key = 1001");
+			sScreen = Run("click btnClose");
+
+			Assert.Contains("Window: Dispute Line Items", sScreen);
+			Assert.DoesNotContain("SVC", sScreen);
+		}
 	}
 }

@@ -1,0 +1,11 @@
+<%@ Page Language="C#" Inherits="Welririx.Billing.ManageLineItemInfoviewerPage" %>
+<wx:EditBox id="ebLineItemKey" Bind="LineItem.LineItemKey" Enabled="false" />
+<wx:EditBox id="ebBillKey" Bind="LineItem.BillKey" Enabled="false" />
+<wx:EditBox id="ebLineItemCode" Bind="LineItem.LineItemSetup.Code" Enabled="false" />
+<wx:EditBox id="ebDescription" Bind="LineItem.Description" Enabled="false" />
+<wx:EditBox id="ebType" Bind="LineItem.Type" Enabled="false" />
+<wx:EditBox id="ebService" Bind="LineItem.Service" Enabled="false" />
+<wx:EditBox id="ebAmount" Bind="LineItem.Amount" Enabled="false" />
+<wx:EditBox id="ebPaid" Bind="LineItem.Paid" Enabled="false" />
+<wx:EditBox id="ebDisputed" Bind="LineItem.Disputed" Enabled="false" />
+<wx:Button id="btnClose" Text="Close" OnClick="Close" />
