@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.DataAccess;
@@ -15,47 +14,46 @@ namespace Welririx.Billing
 	}
 
 	/// <summary>
-	/// A dispute reason with its default assignee and the log type that turns on logging.
+	/// A reason code of a table, with its description and the log type that turns on logging.
 	/// </summary>
-	public class DisputeReason
+	public abstract class Reason : BusinessComponent
 	{
-		internal const string m_SELECT = "SELECT code, description, assigned_to, log_type FROM dispute_reasons ";
-
 		public string Code { get; set; } = NullDefault.StringDefault;
 		public string Description { get; set; } = NullDefault.StringDefault;
 		public LogType LogType { get; } = new LogType();
-		public IEmployee AssignedTo { get; } = new Employee();
+
+		internal abstract string Select { get; }
 
 		public Result LoadByKey()
 		{
-			DataTable table = Database.Query(m_SELECT + "WHERE code = @p0", Code);
+			DataTable table = Database.Query(Select + "WHERE code = @p0", Code);
 			if (table.Rows.Count == 0)
 				return Result.NoDataFound;
 			Fill(table.Rows[0]);
 			return Result.Success;
 		}
 
-		internal void Fill(DataRow p_Row)
+		internal virtual void Fill(DataRow p_Row)
 		{
 			Code = Converter.CastToString(p_Row["code"]);
 			Description = Converter.CastToString(p_Row["description"]);
 			LogType.Code = Converter.CastToString(p_Row["log_type"]);
-			AssignedTo.EmployeeID = Converter.CastToString(p_Row["assigned_to"]);
-			if (AssignedTo.EmployeeID != NullDefault.StringDefault)
-				AssignedTo.LoadByID();
 		}
 	}
 
-	public class DisputeReasonCollection : BusinessComponent, ISearchCollection
+	/// <summary>
+	/// The reasons of one table, listed whole for the search window.
+	/// </summary>
+	public abstract class ReasonCollection<TReason> : BusinessComponent, ISearchCollection where TReason : Reason, new()
 	{
-		private List<DisputeReason> m_Reasons = new List<DisputeReason>();
+		private List<TReason> m_Reasons = new List<TReason>();
 
 		public Result LoadAll()
 		{
-			m_Reasons = new List<DisputeReason>();
-			foreach (DataRow row in Database.Query(DisputeReason.m_SELECT + "ORDER BY code").Rows)
+			m_Reasons = new List<TReason>();
+			foreach (DataRow row in Database.Query(new TReason().Select + "ORDER BY code").Rows)
 			{
-				DisputeReason reason = new DisputeReason();
+				TReason reason = new TReason();
 				reason.Fill(row);
 				m_Reasons.Add(reason);
 			}
@@ -64,6 +62,26 @@ namespace Welririx.Billing
 
 		public IEnumerator GetEnumerator() => m_Reasons.GetEnumerator();
 	}
+
+	/// <summary>
+	/// A dispute reason with its default assignee.
+	/// </summary>
+	public class DisputeReason : Reason
+	{
+		public IEmployee AssignedTo { get; } = new Employee();
+
+		internal override string Select => "SELECT code, description, assigned_to, log_type FROM dispute_reasons ";
+
+		internal override void Fill(DataRow p_Row)
+		{
+			base.Fill(p_Row);
+			AssignedTo.EmployeeID = Converter.CastToString(p_Row["assigned_to"]);
+			if (AssignedTo.EmployeeID != NullDefault.StringDefault)
+				AssignedTo.LoadByID();
+		}
+	}
+
+	public class DisputeReasonCollection : ReasonCollection<DisputeReason> { }
 
 	public interface IDisputeResolutionReason
 	{
@@ -74,47 +92,10 @@ namespace Welririx.Billing
 		Result LoadByKey();
 	}
 
-	public class DisputeResolutionReason : BusinessComponent, IDisputeResolutionReason
+	public class DisputeResolutionReason : Reason, IDisputeResolutionReason
 	{
-		internal const string m_SELECT = "SELECT code, description, log_type FROM resolution_reasons ";
-
-		public string Code { get; set; } = NullDefault.StringDefault;
-		public string Description { get; set; } = NullDefault.StringDefault;
-		public LogType LogType { get; } = new LogType();
-
-		public Result LoadByKey()
-		{
-			DataTable table = Database.Query(m_SELECT + "WHERE code = @p0", Code);
-			if (table.Rows.Count == 0)
-				return Result.NoDataFound;
-			Fill(table.Rows[0]);
-			return Result.Success;
-		}
-
-		internal void Fill(DataRow p_Row)
-		{
-			Code = Converter.CastToString(p_Row["code"]);
-			Description = Converter.CastToString(p_Row["description"]);
-			LogType.Code = Converter.CastToString(p_Row["log_type"]);
-		}
+		internal override string Select => "SELECT code, description, log_type FROM resolution_reasons ";
 	}
 
-	public class DisputeResolutionReasonCollection : BusinessComponent, ISearchCollection
-	{
-		private List<DisputeResolutionReason> m_Reasons = new List<DisputeResolutionReason>();
-
-		public Result LoadAll()
-		{
-			m_Reasons = new List<DisputeResolutionReason>();
-			foreach (DataRow row in Database.Query(DisputeResolutionReason.m_SELECT + "ORDER BY code").Rows)
-			{
-				DisputeResolutionReason reason = new DisputeResolutionReason();
-				reason.Fill(row);
-				m_Reasons.Add(reason);
-			}
-			return Result.Success;
-		}
-
-		public IEnumerator GetEnumerator() => m_Reasons.GetEnumerator();
-	}
+	public class DisputeResolutionReasonCollection : ReasonCollection<DisputeResolutionReason> { }
 }

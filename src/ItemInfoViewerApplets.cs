@@ -8,7 +8,7 @@ namespace Welririx.Billing
 	/// Shows one bill, line item or payment read-only in its own page, opened with the item's key
 	/// by the dispute applets; the page's Close button closes it.
 	/// </summary>
-	public abstract class ItemInfoViewerApplet : ChildVisualApplet
+	public abstract class ItemInfoViewerApplet<TItem> : ChildVisualApplet where TItem : class
 	{
 		#region Constants
 
@@ -20,7 +20,7 @@ namespace Welririx.Billing
 
 		#region Internal Applet ResultCodes
 
-		protected struct AppletResultCodes
+		private struct AppletResultCodes
 		{
 			public const long NULLComponent = 0;
 		}
@@ -34,13 +34,24 @@ namespace Welririx.Billing
 			get { return base.PagePath + "/" + GetType().Name.Replace("Applet", "Page") + ".aspx"; }
 		}
 
+		protected override Result SetDefaultValues()
+		{
+			Result rResult = Result.Success;
+
+			rResult += base.SetDefaultValues();
+			if (NewComponent(typeof(TItem).FullName, CurrentUser) is TItem item)
+				CompList.Add(item, typeof(TItem).Name);
+
+			return rResult;
+		}
+
 		protected override Result InitialLoad()
 		{
 			Result rResult = Result.Success;
 
 			rResult += base.InitialLoad();
 			if (rResult.IsSuccess)
-				rResult += LoadItem();
+				rResult += LoadItem(CompList.GetByID(typeof(TItem).Name) as TItem);
 
 			return rResult;
 		}
@@ -49,115 +60,53 @@ namespace Welririx.Billing
 
 		#region Methods
 
-		protected abstract Result LoadItem();
+		protected abstract Result LoadItem(TItem p_Item);
 
-		protected Result OpenView()
+		/// <summary>
+		/// Sets the item's key, then opens the page titled from the applet's string table.
+		/// </summary>
+		protected Result OpenView(Action<TItem> p_SetKey)
 		{
 			Result rResult = Result.Success;
 
-			string sPageTitle = NullDefault.StringDefault;
-			rResult += Strings.LoadLocalString(ref sPageTitle, this, m_PAGETITLE);
-			if (rResult.IsSuccess)
-				rResult += OpenModalWindow(PageUrl, m_WIDTH, m_HEIGHT, sPageTitle);
+			TItem item = CompList.GetByID(typeof(TItem).Name) as TItem;
+			if (item != null)
+			{
+				p_SetKey(item);
+				string sPageTitle = NullDefault.StringDefault;
+				rResult += Strings.LoadLocalString(ref sPageTitle, this, m_PAGETITLE);
+				if (rResult.IsSuccess)
+					rResult += OpenModalWindow(PageUrl, m_WIDTH, m_HEIGHT, sPageTitle);
+			}
+			else
+			{
+				rResult += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, "NULL " + typeof(TItem).Name + " object in COMPLIST in OpenView().");
+			}
 
 			return rResult;
-		}
-
-		protected Result NullComponent(string p_sMethod)
-		{
-			return new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, "NULL item object in COMPLIST in " + p_sMethod + "().");
 		}
 
 		#endregion
 	}
 
-	public class BillInfoViewerApplet : ItemInfoViewerApplet
+	public class BillInfoViewerApplet : ItemInfoViewerApplet<Bill>
 	{
-		private const string m_BILL = "Bill";
-		private const string m_BILLMoniker = "Welririx.Billing.Bill";
+		public Result InitView(int p_iBillKey) => OpenView(bill => bill.BillKey = p_iBillKey);
 
-		protected override Result SetDefaultValues()
-		{
-			Result rResult = Result.Success;
-			rResult += base.SetDefaultValues();
-			if (NewComponent(m_BILLMoniker, CurrentUser) is Bill bill)
-				CompList.Add(bill, m_BILL);
-			return rResult;
-		}
-
-		public Result InitView(int p_iBillKey)
-		{
-			Bill bill = CompList.GetByID(m_BILL) as Bill;
-			if (bill == null)
-				return NullComponent("InitView");
-			bill.BillKey = p_iBillKey;
-			return OpenView();
-		}
-
-		protected override Result LoadItem()
-		{
-			Bill bill = CompList.GetByID(m_BILL) as Bill;
-			return bill != null ? bill.LoadByKey() : NullComponent("LoadItem");
-		}
+		protected override Result LoadItem(Bill p_Bill) => p_Bill.LoadByKey();
 	}
 
-	public class ManageLineItemInfoviewerApplet : ItemInfoViewerApplet
+	public class ManageLineItemInfoviewerApplet : ItemInfoViewerApplet<LineItem>
 	{
-		private const string m_LINEITEM = "LineItem";
-		private const string m_LINEITEMMoniker = "Welririx.Billing.LineItem";
+		public Result InitView(long p_lLineItemKey) => OpenView(lineItem => lineItem.LineItemKey = p_lLineItemKey);
 
-		protected override Result SetDefaultValues()
-		{
-			Result rResult = Result.Success;
-			rResult += base.SetDefaultValues();
-			if (NewComponent(m_LINEITEMMoniker, CurrentUser) is LineItem lineItem)
-				CompList.Add(lineItem, m_LINEITEM);
-			return rResult;
-		}
-
-		public Result InitView(long p_lLineItemKey)
-		{
-			LineItem lineItem = CompList.GetByID(m_LINEITEM) as LineItem;
-			if (lineItem == null)
-				return NullComponent("InitView");
-			lineItem.LineItemKey = p_lLineItemKey;
-			return OpenView();
-		}
-
-		protected override Result LoadItem()
-		{
-			LineItem lineItem = CompList.GetByID(m_LINEITEM) as LineItem;
-			return lineItem != null ? lineItem.LoadByKey() : NullComponent("LoadItem");
-		}
+		protected override Result LoadItem(LineItem p_LineItem) => p_LineItem.LoadByKey();
 	}
 
-	public class PaymentInfoviewerApplet : ItemInfoViewerApplet
+	public class PaymentInfoviewerApplet : ItemInfoViewerApplet<Payment>
 	{
-		private const string m_PAYMENT = "Payment";
-		private const string m_PAYMENTMoniker = "Welririx.Billing.Payment";
+		public Result InitView(int p_iPaymentKey) => OpenView(payment => payment.PaymentKey = p_iPaymentKey);
 
-		protected override Result SetDefaultValues()
-		{
-			Result rResult = Result.Success;
-			rResult += base.SetDefaultValues();
-			if (NewComponent(m_PAYMENTMoniker, CurrentUser) is Payment payment)
-				CompList.Add(payment, m_PAYMENT);
-			return rResult;
-		}
-
-		public Result InitView(int p_iPaymentKey)
-		{
-			Payment payment = CompList.GetByID(m_PAYMENT) as Payment;
-			if (payment == null)
-				return NullComponent("InitView");
-			payment.PaymentKey = p_iPaymentKey;
-			return OpenView();
-		}
-
-		protected override Result LoadItem()
-		{
-			Payment payment = CompList.GetByID(m_PAYMENT) as Payment;
-			return payment != null ? payment.LoadByKey() : NullComponent("LoadItem");
-		}
+		protected override Result LoadItem(Payment p_Payment) => p_Payment.LoadByKey();
 	}
 }
