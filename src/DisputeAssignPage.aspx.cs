@@ -14,8 +14,11 @@ namespace Welririx.Billing
 	/// </summary>
 	public class DisputeAssignPage : Page
 	{
-		protected EditBox ebAssignTo, ebAssignedToFullName, ebAssignedOn;
-		protected Welririx.UI.Web.Controls.Button btnSave, btnClose;
+		protected EditBox ebAssignTo;
+		protected EditBox ebAssignedToFullName;
+		protected EditBox ebAssignedOn;
+		protected Welririx.UI.Web.Controls.Button btnSave;
+		protected Welririx.UI.Web.Controls.Button btnClose;
 
 		/// <summary>
 		/// Nothing happens here; the page logic lives in DisputeAssignApplet.

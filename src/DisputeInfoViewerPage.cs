@@ -66,7 +66,13 @@ namespace Welririx.Billing
 
 		protected HTMLComments htcDisputeComments;
 
-		protected EditBox ebReasonDescription, ebAssignedToName, ebDisputedByName, ebResolvedByName;
+		protected EditBox ebReasonDescription;
+
+		protected EditBox ebAssignedToName;
+
+		protected EditBox ebDisputedByName;
+
+		protected EditBox ebResolvedByName;
 
 		protected Label lblResolve;
 		

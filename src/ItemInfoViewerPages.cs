@@ -7,7 +7,10 @@ namespace Welririx.Billing
 	/// </summary>
 	public class BillInfoViewerPage : Page
 	{
-		protected EditBox ebBillKey, ebAccount, ebBillDate, ebAmount;
+		protected EditBox ebBillKey;
+		protected EditBox ebAccount;
+		protected EditBox ebBillDate;
+		protected EditBox ebAmount;
 		protected Button btnClose;
 	}
 
@@ -16,7 +19,15 @@ namespace Welririx.Billing
 	/// </summary>
 	public class ManageLineItemInfoviewerPage : Page
 	{
-		protected EditBox ebLineItemKey, ebBillKey, ebLineItemCode, ebDescription, ebType, ebService, ebAmount, ebPaid, ebDisputed;
+		protected EditBox ebLineItemKey;
+		protected EditBox ebBillKey;
+		protected EditBox ebLineItemCode;
+		protected EditBox ebDescription;
+		protected EditBox ebType;
+		protected EditBox ebService;
+		protected EditBox ebAmount;
+		protected EditBox ebPaid;
+		protected EditBox ebDisputed;
 		protected Button btnClose;
 	}
 
@@ -25,7 +36,10 @@ namespace Welririx.Billing
 	/// </summary>
 	public class PaymentInfoviewerPage : Page
 	{
-		protected EditBox ebPaymentKey, ebBillKey, ebPaymentDate, ebAmount;
+		protected EditBox ebPaymentKey;
+		protected EditBox ebBillKey;
+		protected EditBox ebPaymentDate;
+		protected EditBox ebAmount;
 		protected Button btnClose;
 	}
 }
