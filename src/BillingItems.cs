@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.DataAccess;
@@ -31,7 +32,7 @@ namespace Welririx.Billing
 				return Result.NoDataFound;
 			Account = Converter.CastToString(table.Rows[0]["account"]);
 			BillDate = Converter.CastToDateTime(table.Rows[0]["bill_date"]);
-			Amount = (decimal)Converter.CastTo(table.Rows[0]["amount"], typeof(decimal));
+			Amount = Convert.ToDecimal(table.Rows[0]["amount"], CultureInfo.InvariantCulture);
 			return Result.Success;
 		}
 
@@ -93,8 +94,8 @@ namespace Welririx.Billing
 			Description = Converter.CastToString(p_Row["description"]);
 			Type = Converter.CastToString(p_Row["type"]);
 			Service = Converter.CastToString(p_Row["service"]);
-			Amount = (decimal)Converter.CastTo(p_Row["amount"], typeof(decimal));
-			Paid = (decimal)Converter.CastTo(p_Row["paid"], typeof(decimal));
+			Amount = Convert.ToDecimal(p_Row["amount"], CultureInfo.InvariantCulture);
+			Paid = Convert.ToDecimal(p_Row["paid"], CultureInfo.InvariantCulture);
 			Disputed = Converter.CastToInt(p_Row["disputed"]) == 1;
 		}
 	}
@@ -139,7 +140,7 @@ namespace Welririx.Billing
 				return Result.NoDataFound;
 			BillKey = Converter.CastToInt(table.Rows[0]["bill_key"]);
 			PaymentDate = Converter.CastToDateTime(table.Rows[0]["payment_date"]);
-			Amount = (decimal)Converter.CastTo(table.Rows[0]["amount"], typeof(decimal));
+			Amount = Convert.ToDecimal(table.Rows[0]["amount"], CultureInfo.InvariantCulture);
 			return Result.Success;
 		}
 	}

@@ -96,9 +96,7 @@ namespace Welririx.Core
 			if (p_Type == typeof(long)) return CastToLong(p_objValue);
 			if (p_Type == typeof(DateTime)) return CastToDateTime(p_objValue);
 			if (p_Type == typeof(string)) return CastToString(p_objValue);
-			if (p_Type == typeof(bool)) return CastToString(p_objValue).ToLowerInvariant() is string s && (s == "true" || s == "yes" || s == "1");
-			if (p_Type == typeof(decimal)) return decimal.TryParse(CastToString(p_objValue), NumberStyles.Any, CultureInfo.InvariantCulture, out decimal d) ? d : 0m;
-			if (p_Type.IsEnum) return Enum.Parse(p_Type, CastToString(p_objValue), true);
+			if (p_Type == typeof(bool)) return new[] { "true", "yes", "1" }.Contains(CastToString(p_objValue).ToLowerInvariant());
 			return p_objValue;
 		}
 	}

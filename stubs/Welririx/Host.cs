@@ -97,7 +97,6 @@ namespace Welririx.UI.Web
 		public List<Window> Windows { get; } = new List<Window>();
 		public List<string> Errors { get; } = new List<string>();
 		public CmdShowMessageBox MessageBox => m_MessageBoxes.Select(pair => pair.Value).FirstOrDefault();
-		public GridState Search => m_Search;
 		private Window Top => Windows.LastOrDefault();
 
 		#region Console commands
