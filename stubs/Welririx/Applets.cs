@@ -77,12 +77,12 @@ namespace Welririx.UI.Web
 		protected Result OpenGenericSearchWindow(EventDelegate p_OnClose, bool p_bSingleSelect, bool p_bModal) => Host.OpenSearch(Window, p_OnClose);
 
 		protected Result OpenMessageBox(string p_sText) => OpenMessageBox(p_sText, MessageBoxType.Information);
-		protected Result OpenMessageBox(string p_sText, MessageBoxType p_Type) => Host.ShowMessageBox(Window, new CmdShowMessageBox(p_sText, "", p_Type == MessageBoxType.YesNo || p_Type == MessageBoxType.Confirm, null));
-		protected Result OpenMessageBox(string p_sText, MessageBoxButton p_Button) => Host.ShowMessageBox(Window, new CmdShowMessageBox(p_sText, "", p_Button == MessageBoxButton.YesNo, null));
+		protected Result OpenMessageBox(string p_sText, MessageBoxType p_Type) => Host.ShowMessageBox(new CmdShowMessageBox(p_sText, "", p_Type == MessageBoxType.YesNo || p_Type == MessageBoxType.Confirm, null));
+		protected Result OpenMessageBox(string p_sText, MessageBoxButton p_Button) => Host.ShowMessageBox(new CmdShowMessageBox(p_sText, "", p_Button == MessageBoxButton.YesNo, null));
 
 		protected Result OpenMessageBox(string p_sText, MessageBoxType p_Type, string p_sTitle, string p_sHelp, EventDelegate p_OnAnswer, MessageBoxButton p_Button)
 		{
-			return Host.ShowMessageBox(Window, new CmdShowMessageBox(p_sText, p_sTitle, p_Type == MessageBoxType.YesNo || p_Type == MessageBoxType.Confirm || p_Button == MessageBoxButton.YesNo, p_OnAnswer));
+			return Host.ShowMessageBox(new CmdShowMessageBox(p_sText, p_sTitle, p_Type == MessageBoxType.YesNo || p_Type == MessageBoxType.Confirm || p_Button == MessageBoxButton.YesNo, p_OnAnswer));
 		}
 
 		protected Result SetControlValue(string p_sID, object p_objValue) => Host.SetValue(Window, Host.Find(Window, p_sID, false), p_objValue);

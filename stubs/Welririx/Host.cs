@@ -80,7 +80,7 @@ namespace Welririx.UI.Web
 	/// </summary>
 	public class Host
 	{
-		private readonly List<KeyValuePair<Window, CmdShowMessageBox>> m_MessageBoxes = new List<KeyValuePair<Window, CmdShowMessageBox>>();
+		private readonly List<CmdShowMessageBox> m_MessageBoxes = new List<CmdShowMessageBox>();
 		private Window m_SearchWindow;
 		private EventDelegate m_SearchOnClose;
 		private GridState m_Search;
@@ -96,7 +96,7 @@ namespace Welririx.UI.Web
 		public IAccessUser User { get; private set; }
 		public List<Window> Windows { get; } = new List<Window>();
 		public List<string> Errors { get; } = new List<string>();
-		public CmdShowMessageBox MessageBox => m_MessageBoxes.Select(pair => pair.Value).FirstOrDefault();
+		public CmdShowMessageBox MessageBox => m_MessageBoxes.FirstOrDefault();
 		private Window Top => Windows.LastOrDefault();
 
 		#region Console commands
@@ -436,9 +436,9 @@ namespace Welririx.UI.Web
 			return res;
 		}
 
-		internal Result ShowMessageBox(Window p_Window, CmdShowMessageBox p_MessageBox)
+		internal Result ShowMessageBox(CmdShowMessageBox p_MessageBox)
 		{
-			m_MessageBoxes.Add(new KeyValuePair<Window, CmdShowMessageBox>(p_Window, p_MessageBox));
+			m_MessageBoxes.Add(p_MessageBox);
 			return Result.Success;
 		}
 
