@@ -328,6 +328,7 @@ namespace Welririx.Billing
 						// is the description. The description is also copied to its edit box.
 						cDispute.Resolution.Code			= Welririx.Core.Converter.CastToString(p_objGridState.SelectedRows[0].Cells[0].Value);
 						cDispute.Resolution.Description		= Welririx.Core.Converter.CastToString(p_objGridState.SelectedRows[0].Cells[1].Value);
+						rResult += cDispute.Resolution.LoadByKey();
 						rResult += SetControlValueContaining(m_RESOLUTIONDESCRIPTIONEditBox, Welririx.Core.Converter.CastToString(p_objGridState.SelectedRows[0].Cells[1].Value));
 
 						if (rResult.IsSuccess)

@@ -361,6 +361,7 @@ namespace Welririx.Billing
 							// description is only cleared, and the error stays in the result.
 							dispute.DisputeCode.Code = Converter.CastToString(gsState.SelectedRows[0].Cells[0].Value);
 							dispute.DisputeCode.Description = Converter.CastToString(gsState.SelectedRows[0].Cells[1].Value);
+							result += dispute.DisputeCode.LoadByKey();
 							dispute.AssignedTo.EmployeeID = Converter.CastToString(gsState.SelectedRows[0].Cells[2].Value);
 							result += dispute.AssignedTo.LoadByKey();
 							

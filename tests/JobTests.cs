@@ -108,12 +108,11 @@ namespace Welririx.Billing.Tests
 		}
 
 		[Fact]
-		public void ResolvingWithALoggedResolutionWritesTheLog()
+		public void AResolutionPickedAfterARefusedCodeResolvesAndWritesItsLog()
 		{
 			Assert.Contains("ebResolution = XX  !! The resolution code is not valid.", Run("login E1", "open DisputeResolveApplet 1 2", "set ebResolution XX"));
 
-			Run("set ebResolution FIX", "click btnSave");
-
+			Assert.DoesNotContain("Window:", Run("popup ebResolution", "pick FIX", "click btnSave"));
 			Assert.Equal("2", Value("SELECT COUNT(*) FROM dispute_log WHERE log_type = 'AUD' AND entry = 'Resolved FIX' AND logged_by = 'E1'"));
 		}
 

@@ -275,6 +275,7 @@ namespace Welririx.UI.Web
 			else
 			{
 				row.Selected = true;
+				m_PopupControl.Validation = null;
 				Call(() => m_SearchOnClose(search));
 			}
 		}
