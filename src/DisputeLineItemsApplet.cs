@@ -226,10 +226,6 @@ namespace Welririx.Billing
 
                 if (iDispute != null)
                 {
-                    //Setting the values which are not available in UI
-                    iDispute.Payment.PaymentKey = 1;
-                    iDispute.Bill.BillKey = 1;
-
                     //Check the disputeon, it should not be greater than the current system date
                     if (iDispute.DisputeDateTime > DateTime.Now)
                         rReturnValue += DisplayMessage(m_INVALIDDATE, m_DISPUTEDONEditBox);
@@ -255,6 +251,9 @@ namespace Welririx.Billing
                         {
                             if (gsLineItems.SelectedRows.Count > 0)
                             {
+                                //Setting the values which are not available in UI
+                                iDispute.Payment.PaymentKey = 1;
+                                iDispute.Bill.BillKey = 1;
                                 // Cast without a null check: the flag must already have been saved
                                 // by SetDefaultValues, otherwise unboxing null throws.
                                 bool bIncludeWarnedLineItems = (bool)GetStateValue(m_SVIncludeWarnedLineItem);
@@ -428,6 +427,7 @@ namespace Welririx.Billing
                         //Fill the Disputed Code property
                         iDispute.DisputeCode.Code = Converter.CastToString(gsCode.SelectedRows[0].Cells.GetByInternalColumnID("Code").Value);
                         iDispute.DisputeCode.Description = Converter.CastToString(gsCode.SelectedRows[0].Cells.GetByInternalColumnID("Description").Value);
+                        rReturnValue += iDispute.DisputeCode.LoadByKey();
                         //Fill Assignedto Key
                         string strEmployeeKey = NullDefault.StringDefault;
                         strEmployeeKey = Converter.CastToString(gsCode.SelectedRows[0].Cells.GetByInternalColumnID("AssignedTo").Value);

@@ -175,12 +175,13 @@ namespace Welririx.Billing.Tests
 		}
 
 		[Fact]
-		public void SavingLineItemDisputesWithNoRowSelectedShowsSelectLineItems()
+		public void SavingLineItemDisputesWithNoRowSelectedShowsSelectLineItemsAndKeepsTheBill()
 		{
 			string sScreen = Run("login E1", "open DisputeLineItemsApplet 102 - -", "set ebReason DUP", "click btnSave");
 
 			Assert.Contains("Message box: Select at least one line item to dispute.", sScreen);
 			Assert.Contains("Window: Dispute Line Items", sScreen);
+			Assert.Contains("1 | SVC", Run("answer OK", "zoom 1", "click btnClose"));
 		}
 
 		[Fact]
