@@ -263,7 +263,7 @@ namespace Welririx.UI.Web
 				return;
 			}
 			GridState search = m_Search;
-			GridState.GridRow row = search.Rows.FirstOrDefault(item => p_aCells.All(cell => item.Cells.Any(value => Format(value.Value).Equals(cell, StringComparison.OrdinalIgnoreCase))));
+			GridState.GridRow row = p_aCells.Length == 0 ? null : search.Rows.FirstOrDefault(item => p_aCells.All(cell => item.Cells.Any(value => Format(value.Value).Equals(cell, StringComparison.OrdinalIgnoreCase))));
 			if (p_aCells.Length > 0 && row == null)
 			{
 				Errors.Add("No row of the search holds " + string.Join(" ", p_aCells) + ".");
