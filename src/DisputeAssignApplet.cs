@@ -196,8 +196,9 @@ namespace Welririx.Billing
                         // A failed load still lets the loop go on to the remaining keys; the error
                         // is collected in res, so the modal stays open when any dispute fails.
                         dispute.DisputeKey = iDisputeKey;
-                        res += dispute.LoadByKey();
-                        if (res.IsSuccess)
+                        Result resLoad = dispute.LoadByKey();
+                        res += resLoad;
+                        if (resLoad.IsSuccess)
                         {
                              // Set AssignedTo object back - Load resets the component objects
                             dispute.AssignedTo.EmployeeID = sEmployeeId;

@@ -419,7 +419,7 @@ namespace Welririx.Billing
             if (objgState != null && objgState.Length > 0)
             {
                 GridState gsCode = objgState[0] as GridState;
-                if (gsCode != null)
+                if (gsCode != null && gsCode.SelectedRows.Count > 0)
                 {
                     IDispute iDispute = CompList.GetByID(m_DISPUTE) as IDispute;
                     if (iDispute != null)

@@ -302,7 +302,7 @@ namespace Welririx.Billing
             // Clear the columns if there are already some
             p_grid.Columns.Clear();
 
-            p_grid.Width = new Unit(60, UnitType.Pixel);
+            p_grid.Width = new Unit(60, UnitType.Percentage);
 
             // Certain Actions can be performed with multiple selections in the grid.
             p_grid.MultiSelect = true;
@@ -357,7 +357,7 @@ namespace Welririx.Billing
             gridColumn.DataType = DataType.String;
             gridColumn.ToolTip = strAssignedTo;
             gridColumn.Bind = "Dispute.AssignedTo.Name";
-            gridColumn.SortMethod = GridColumnSortMethod.Numerical;
+            gridColumn.SortMethod = GridColumnSortMethod.AZ;
             p_grid.Columns.Add(gridColumn);
 
 

@@ -247,7 +247,7 @@ namespace Welririx.Billing {
       IDisputeCollection disputes = NewComponent<IDisputeCollection>(user);
       if (disputes != null) {
         grid.ID = SVGRIDID;
-        grid.Width = new Unit(75, UnitType.Pixel);
+        grid.Width = new Unit(75, UnitType.Percentage);
 
         grid.Columns.Clear();
         grid.MultiSelect = true;

@@ -247,11 +247,12 @@ namespace Welririx.Billing
 							{
 								cDispute.DisputeKey = iDisputeKey;
 								// A failed load adds an error to rResult, but the loop goes on to
-								// the remaining keys. From then on IsSuccess stays false, so no
-								// later dispute is resolved and the window is not closed.
-								rResult += cDispute.LoadByKey();
+								// the remaining keys, each resolved when it loads. The window is
+								// not closed.
+								Result rLoad = cDispute.LoadByKey();
+								rResult += rLoad;
 
-								if (rResult.IsSuccess)
+								if (rLoad.IsSuccess)
 								{
 									cDispute.ResolvedBy.EmployeeID			= sResolvedBy;
 									cDispute.ResolutionDateTime				= dResolutionDate;
