@@ -143,7 +143,7 @@ namespace Welririx.Billing
 		{
 			Result val = Result.Success;
 			
-			if(CurrentUser.HasAccess(33346))
+			if(CurrentUser.HasAccess((int)DisputeAccess.ViewAccess))
 			{
 				string sPageTitle = NullDefault.StringDefault;
 				val += Strings.LoadLocalString(ref sPageTitle, this, m_PAGETITLE);
@@ -175,7 +175,7 @@ namespace Welririx.Billing
 		{
 			Result val = Result.Success;
 			
-			if(CurrentUser.HasAccess(33346))
+			if(CurrentUser.HasAccess((int)DisputeAccess.ViewAccess))
 			{
 				string sPageTitle = NullDefault.StringDefault;
 				val += Strings.LoadLocalString(ref sPageTitle, this, m_PAGETITLE);

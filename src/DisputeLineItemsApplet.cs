@@ -222,7 +222,7 @@ namespace Welririx.Billing
             string strInfo = NullDefault.StringDefault;
             if (ValidatePageControls())
             {
-                IDispute iDispute = CompList.GetByID("Dispute") as IDispute;
+                IDispute iDispute = CompList.GetByID(m_DISPUTE) as IDispute;
 
                 if (iDispute != null)
                 {

@@ -442,8 +442,7 @@ namespace Welririx.Billing {
           }
         }
         else {
-          // Code 2 is the same value as ResultCodesApplet.FAILEDLoad.
-          result += new Result(this, 2, ResultSeverity.Error, "Unable to load data in GetChildEmployeeList().");
+          result += new Result(this, ResultCodesApplet.FAILEDLoad, ResultSeverity.Error, "Unable to load data in GetChildEmployeeList().");
         }
       }
       else {
