@@ -254,7 +254,7 @@ namespace Welririx.Billing
                         // The full name is built from cells 2, 3 and 1 of the same row, joined by
                         // single spaces, e.g. "A B C" for cells 2="A", 3="B", 1="C".
                         res += SetControlValueContaining(m_ASSIGNED_TO_FULL_NAME_EDIT_BOX,
-                            Converter.CastToString(gs.SelectedRows[0].Cells[2].Value + " " + gs.SelectedRows[0].Cells[3].Value + " " + gs.SelectedRows[0].Cells[1].Value));
+                            gs.SelectedRows[0].Cells[2].Value + " " + gs.SelectedRows[0].Cells[3].Value + " " + gs.SelectedRows[0].Cells[1].Value);
                     }
                     else
                     {

@@ -336,7 +336,7 @@ namespace Welririx.Billing
 					}
 
 					//update the description
-					val += this.Page.AddCommand(new CmdSetControlValue(m_ASSIGNEDTONAMEEditBox, Welririx.Core.Converter.CastToString(gstate.SelectedRows[0].Cells[2].Value+" "+gstate.SelectedRows[0].Cells[3].Value+" "+gstate.SelectedRows[0].Cells[1].Value)));
+					val += this.Page.AddCommand(new CmdSetControlValue(m_ASSIGNEDTONAMEEditBox, gstate.SelectedRows[0].Cells[2].Value+" "+gstate.SelectedRows[0].Cells[3].Value+" "+gstate.SelectedRows[0].Cells[1].Value));
 				}
 			}
 			return val;
@@ -384,7 +384,7 @@ namespace Welririx.Billing
 					}
 
 					//update the description
-					val += this.Page.AddCommand(new CmdSetControlValue(m_DISPUTEDBYNAMEEditBox, Welririx.Core.Converter.CastToString(gstate.SelectedRows[0].Cells[2].Value+" "+gstate.SelectedRows[0].Cells[3].Value+" "+gstate.SelectedRows[0].Cells[1].Value)));
+					val += this.Page.AddCommand(new CmdSetControlValue(m_DISPUTEDBYNAMEEditBox, gstate.SelectedRows[0].Cells[2].Value+" "+gstate.SelectedRows[0].Cells[3].Value+" "+gstate.SelectedRows[0].Cells[1].Value));
 				}
 			}
 			return val;

@@ -189,7 +189,7 @@ namespace Welririx.Billing
         {
             Result result = Result.Success;
 
-            this.SaveStateValue(m_SVGRIDID, (string)p_sGridId);
+            this.SaveStateValue(m_SVGRIDID, p_sGridId);
 
             Object myUIControl = GetControlValueContaining(p_sGridId);
 
@@ -263,7 +263,7 @@ namespace Welririx.Billing
         {
             Result result = Result.Success;
 
-            this.SaveStateValue(m_SVGRIDID, (string)p_sGridId);
+            this.SaveStateValue(m_SVGRIDID, p_sGridId);
 
             Object myController = GetControlValueContaining(p_sGridId);
 

@@ -187,7 +187,7 @@ namespace Welririx.Billing
 					}
 					else
 					{
-						rResult += new Result(this, (int)AppletResultCodes.NULLComponent, ResultSeverity.Error, 
+						rResult += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, 
 							"NULL Dispute object in COMPLIST in InitialLoad().");
 					}
 				}
@@ -265,14 +265,14 @@ namespace Welririx.Billing
 								}
 								else
 								{
-									rResult += new Result(this, (int)AppletResultCodes.FAILEDLoad, ResultSeverity.Error, 
+									rResult += new Result(this, AppletResultCodes.FAILEDLoad, ResultSeverity.Error, 
 										"Unable to load data in OnclickSave().");
 								}					
 							}
 						}
 						else
 						{
-							rResult += new Result(this, (int)AppletResultCodes.NULLComponent, ResultSeverity.Error, 
+							rResult += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, 
 								"NULL Dispute object in COMPLIST in OnClickSave().");
 						}
 						if (rResult.IsSuccess)
@@ -341,7 +341,7 @@ namespace Welririx.Billing
 					}
 					else
 					{
-						rResult += new Result(this, (int)AppletResultCodes.NULLComponent, ResultSeverity.Error, 
+						rResult += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, 
 							"NULL Dispute object in COMPLIST in OnResolutionPopupClose().");
 					}
 				}
@@ -381,14 +381,14 @@ namespace Welririx.Billing
 						// Column 0 holds the employee ID. The full name is built from columns 2, 3
 						// and 1, in that order, with single spaces between them.
 						cDispute.ResolvedBy.EmployeeID		= Welririx.Core.Converter.CastToString(gsGState.SelectedRows[0].Cells[0].Value);
-						rResult += SetControlValueContaining(m_RESOLVEDBYFULLNAMEEditBox, Welririx.Core.Converter.CastToString(
+						rResult += SetControlValueContaining(m_RESOLVEDBYFULLNAMEEditBox,
 							gsGState.SelectedRows[0].Cells[2].Value + " " + 
 							gsGState.SelectedRows[0].Cells[3].Value + " " + 
-							gsGState.SelectedRows[0].Cells[1].Value));
+							gsGState.SelectedRows[0].Cells[1].Value);
 					}
 					else
 					{
-						rResult += new Result(this, (int)AppletResultCodes.NULLComponent, ResultSeverity.Error, 
+						rResult += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, 
 							"NULL Dispute object in COMPLIST in OnResolvedByPopupClose().");
 					}
 				}
@@ -429,7 +429,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				rResult += new Result(this, (int)AppletResultCodes.NULLComponent, ResultSeverity.Error, 
+				rResult += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, 
 					"Null Dispute object in COMPLIST in OnChangeResolveBy().");
 			}
 
@@ -466,7 +466,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				rResult += new Result(this, (int)AppletResultCodes.NULLComponent, ResultSeverity.Error, 
+				rResult += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, 
 					"Null Dispute object in COMPLIST in OnChangeResolution().");
 			}
 
@@ -495,7 +495,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				rResult += new Result(this, (int)AppletResultCodes.NULLComponent, ResultSeverity.Error, 
+				rResult += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, 
 					"Null component Dispute object in SetControlsValues().");
 			}
 			return rResult;
@@ -532,13 +532,13 @@ namespace Welririx.Billing
 
 				if(!rResult.IsSuccess)
 				{
-					rResult += new Result(this, (int)AppletResultCodes.FAILEDOperation, ResultSeverity.Error, 
+					rResult += new Result(this, AppletResultCodes.FAILEDOperation, ResultSeverity.Error, 
 						"Display Message failed in DisplayMessage().");
 				}
 			}
 			else
 			{
-				rResult += new Result(this, (int)AppletResultCodes.FAILEDOperation, ResultSeverity.Error, 
+				rResult += new Result(this, AppletResultCodes.FAILEDOperation, ResultSeverity.Error, 
 					"Unable to read resource file in DisplayMessage().");
 			}
 

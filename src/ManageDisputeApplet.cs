@@ -92,7 +92,7 @@ namespace Welririx.Billing
 				}
 				else
 				{
-					result += new Result(this,(long)AppletResultCodes.NULLComponent, ResultSeverity.SpecificError,"Null Component Dispute in InitView().");
+					result += new Result(this,AppletResultCodes.NULLComponent, ResultSeverity.SpecificError,"Null Component Dispute in InitView().");
 				}
 			}
 
@@ -142,14 +142,14 @@ namespace Welririx.Billing
 						}
 						else
 						{
-							result += new Result(this, (long)AppletResultCodes.NULLComponent, 
+							result += new Result(this, AppletResultCodes.NULLComponent, 
 								ResultSeverity.SpecificError, "NULL object in Dispute in OnAssignToPopupClose().");
 						}
 					}				
 				}
 				else
 				{
-					result += new Result(this, (long)AppletResultCodes.NULLComponent, 
+					result += new Result(this, AppletResultCodes.NULLComponent, 
 						ResultSeverity.SpecificError, "NULL GridSate in OnAssignToPopupClose().");
 				}
 			}
@@ -196,19 +196,19 @@ namespace Welririx.Billing
 					}
 					else
 					{
-						result += new Result(this, (long)AppletResultCodes.FAILEDLoad, 
+						result += new Result(this, AppletResultCodes.FAILEDLoad, 
 							ResultSeverity.SpecificError, "Failed load employee AssignTo in OnChangeAssignedTo().");
 					}
 				}
 				else
 				{
-					result += new Result(this, (long)AppletResultCodes.NULLComponent, 
+					result += new Result(this, AppletResultCodes.NULLComponent, 
 						ResultSeverity.SpecificError, "Null component Dispute Collection object in OnChangeAssignedTo().");
 				}
 			}
 			else
 			{
-				result += new Result(this, (long)AppletResultCodes.FAILEDOperation, 
+				result += new Result(this, AppletResultCodes.FAILEDOperation, 
 					ResultSeverity.SpecificError, "Unable to set Empty value in Assign To EditBox in OnChangeAssignedTo().");
 			}
 
@@ -239,19 +239,19 @@ namespace Welririx.Billing
 					}
 					else
 					{
-						result += new Result(this, (long)AppletResultCodes.FAILEDLoad, 
+						result += new Result(this, AppletResultCodes.FAILEDLoad, 
 							ResultSeverity.SpecificError, "Failed load DisputedBy EmployeeID in OnChangeDisputedBy().");
 					}
 				}
 				else
 				{
-					result += new Result(this, (long)AppletResultCodes.NULLComponent, 
+					result += new Result(this, AppletResultCodes.NULLComponent, 
 						ResultSeverity.SpecificError, "Null component Dispute object in OnChangeDisputedBy().");
 				}
 			}
 			else
 			{
-				result += new Result(this, (long)AppletResultCodes.NULLComponent, 
+				result += new Result(this, AppletResultCodes.NULLComponent, 
 					ResultSeverity.SpecificError, "Control Not found DisputedBy in OnChangeDisputedBy().");
 			}
 
@@ -283,7 +283,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				result += new Result(this, (long)AppletResultCodes.NULLComponent, 
+				result += new Result(this, AppletResultCodes.NULLComponent, 
 					ResultSeverity.SpecificError, "Null component Dispute object in OnChangeReason().");
 			}
 
@@ -327,14 +327,14 @@ namespace Welririx.Billing
 						}
 						else
 						{
-							result += new Result(this, (long)AppletResultCodes.NULLComponent, 
+							result += new Result(this, AppletResultCodes.NULLComponent, 
 								ResultSeverity.SpecificError, "Null component Dispute in OnDisputedByClose().");
 						}
 					}				
 				}
 				else
 				{
-					result += new Result(this, (long)AppletResultCodes.NOTFOUNDCONTROL, 
+					result += new Result(this, AppletResultCodes.NOTFOUNDCONTROL, 
 						ResultSeverity.SpecificError, "Null GridState in OnDisputedByClose().");
 				}
 			}
@@ -379,14 +379,14 @@ namespace Welririx.Billing
 						}
 						else
 						{
-							result += new Result(this, (long)AppletResultCodes.NULLComponent, 
+							result += new Result(this, AppletResultCodes.NULLComponent, 
 								ResultSeverity.SpecificError, "NULL object in Dispute in OnReasonPopupClose().");
 						}
 					}
 				}
 				else
 				{
-					result += new Result(this, (long)AppletResultCodes.NOTFOUNDCONTROL, 
+					result += new Result(this, AppletResultCodes.NOTFOUNDCONTROL, 
 						ResultSeverity.SpecificError, "NULL GridState in OnReasonPopupClose().");
 				}
 			}
@@ -480,14 +480,14 @@ namespace Welririx.Billing
 						}
 						else
 						{
-							result += new Result(this, (long)AppletResultCodes.FAILEDOperation, 
+							result += new Result(this, AppletResultCodes.FAILEDOperation, 
 								ResultSeverity.SpecificError, "Unable to Add Dispute in OnSaveClick().");
 						}
 					}
 				}
 				else
 				{
-					result += new Result(this, (long)AppletResultCodes.NULLComponent, 
+					result += new Result(this, AppletResultCodes.NULLComponent, 
 						ResultSeverity.SpecificError, "Null component Dispute in OnSaveClick().");
 				}
 			}
@@ -596,7 +596,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				result += new Result(this, (long)AppletResultCodes.NULLComponent, 
+				result += new Result(this, AppletResultCodes.NULLComponent, 
 					ResultSeverity.SpecificError, "Null component Dispute in CheckPendingStatesBeforeProcessingDispute().");
 			}
 			return result;
@@ -623,13 +623,13 @@ namespace Welririx.Billing
 
 				if(!result.IsSuccess)
 				{
-					result += new Result(this, (long)AppletResultCodes.FAILEDOperation, 
+					result += new Result(this, AppletResultCodes.FAILEDOperation, 
 						ResultSeverity.SpecificError, "Display Message failed in DisplayMessage().");
 				}
 			}
 			else
 			{
-				result += new Result(this, (long)AppletResultCodes.FAILEDOperation, 
+				result += new Result(this, AppletResultCodes.FAILEDOperation, 
 					ResultSeverity.SpecificError, "Unable to read resource file in DisplayMessage().");
 			}
 
@@ -689,7 +689,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				result += new Result(this, (long)AppletResultCodes.NULLComponent, 
+				result += new Result(this, AppletResultCodes.NULLComponent, 
 					ResultSeverity.SpecificError, "Null component Dispute in SetDefaults().");
 			}
 
@@ -703,10 +703,10 @@ namespace Welririx.Billing
 		 /// </summary>
 		 private struct AppletResultCodes
 		{
-			public const long NULLComponent= (long)0;
-			public const long FAILEDOperation = (long)1;
-			public const long FAILEDLoad = (long)2;
-			public const long NOTFOUNDCONTROL = (long)3;
+			public const long NULLComponent= 0;
+			public const long FAILEDOperation = 1;
+			public const long FAILEDLoad = 2;
+			public const long NOTFOUNDCONTROL = 3;
 		}
 	}
 }
