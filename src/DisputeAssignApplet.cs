@@ -359,7 +359,6 @@ namespace Welririx.Billing
             // The out value is set before any return path, so callers read false whenever the
             // component cannot be created or loaded.
             p_bIsValidEmployeeID = NullDefault.BoolDefault;
-            bool bIsValidEmployeeID = NullDefault.BoolDefault;
 
             IEmployee emp = ServerApplication.NewComponent(m_EMPLOYEE_MONIKER, CurrentUser) as IEmployee;
             if (emp != null)
@@ -374,14 +373,14 @@ namespace Welririx.Billing
                     // as an error.
                     if (!res.IsNoDataFound)
                     {
-                        bIsValidEmployeeID = true;
+                        p_bIsValidEmployeeID = true;
                         // Refreshes the displayed name from the record, replacing the text built
                         // from the popup row.
                         res += SetControlValueContaining(m_ASSIGNED_TO_FULL_NAME_EDIT_BOX, emp.Name);
                     }
                     else
                     {
-                        bIsValidEmployeeID = false;
+                        p_bIsValidEmployeeID = false;
                         res += DisplayMessage(m_INVALID_EMPLOYEE_ID, m_ASSIGNED_TO_EDIT_BOX);
                     }
                 }
@@ -394,8 +393,6 @@ namespace Welririx.Billing
 			{
                 res += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, "Null Dispute object in COMPLIST in OnChangeAssignedTo().");
 			}
-
-            p_bIsValidEmployeeID = bIsValidEmployeeID;
 
             return res;
         }

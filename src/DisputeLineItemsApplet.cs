@@ -429,8 +429,7 @@ namespace Welririx.Billing
                         iDispute.DisputeCode.Description = Converter.CastToString(gsCode.SelectedRows[0].Cells.GetByInternalColumnID("Description").Value);
                         rReturnValue += iDispute.DisputeCode.LoadByKey();
                         //Fill Assignedto Key
-                        string strEmployeeKey = NullDefault.StringDefault;
-                        strEmployeeKey = Converter.CastToString(gsCode.SelectedRows[0].Cells.GetByInternalColumnID("AssignedTo").Value);
+                        string strEmployeeKey = Converter.CastToString(gsCode.SelectedRows[0].Cells.GetByInternalColumnID("AssignedTo").Value);
                         // A reason code with no default assignee falls back to the current user as
                         // the assignee.
                         if (strEmployeeKey != NullDefault.StringDefault)
@@ -553,9 +552,7 @@ namespace Welririx.Billing
                 if (rReturnValue.IsSuccess)
                 {
                     // A reason code that was not found is reported next to the Reason box.
-                    if (!rReturnValue.IsNoDataFound)
-                        iDispute.DisputeCode.Description = iDispute.DisputeCode.Description;
-                    else
+                    if (rReturnValue.IsNoDataFound)
                         rReturnValue += DisplayMessage(m_INVALIDREASONCODE, m_REASONEditBox);
                 }
             }

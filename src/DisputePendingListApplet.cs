@@ -160,7 +160,7 @@ namespace Welririx.Billing
             if (sGridId != null && sGridId != NullDefault.StringDefault)
             {
                 //We have to get to the myWelririxGrid so that we can properly fill the grid.
-                GridState myWelririxGrid = GetControlValueContaining(Converter.CastToString(this.GetStateValue(m_SVGRIDID))) as GridState;
+                GridState myWelririxGrid = GetControlValueContaining(sGridId) as GridState;
 
                 if (myWelririxGrid != null)
                 {
@@ -240,7 +240,7 @@ namespace Welririx.Billing
             if (sGridId != null && sGridId != NullDefault.StringDefault)
             {
                 //We have to get to the myWelririxGrid so that we can properly fill the grid.
-                GridState myWelririxGrid = GetControlValueContaining(Converter.CastToString(this.GetStateValue(m_SVGRIDID))) as GridState;
+                GridState myWelririxGrid = GetControlValueContaining(sGridId) as GridState;
 
                 if (myWelririxGrid != null)
                 {

@@ -149,7 +149,7 @@ namespace Welririx.Billing {
       // An empty saved id means no grid action has run since state was cleaned up, so there is no
       // grid to reload.
       if ((gridId != null) && (gridId != NullDefault.StringDefault)) {
-        GridState currentGrid = this.GetControlValueContaining(Converter.CastToString(this.GetStateValue(SVGRIDID))) as GridState;
+        GridState currentGrid = this.GetControlValueContaining(gridId) as GridState;
         if (currentGrid != null) {
           string SVLISTState = Converter.CastToString(this.GetStateValue(SVLIST));
 
@@ -210,7 +210,7 @@ namespace Welririx.Billing {
       // Same reload rule as after assign: reload only the remembered grid, with the list kind it
       // last showed.
       if ((gridId != null) && (gridId != NullDefault.StringDefault)) {
-        GridState currentGrid = this.GetControlValueContaining(Converter.CastToString(this.GetStateValue(SVGRIDID))) as GridState;
+        GridState currentGrid = this.GetControlValueContaining(gridId) as GridState;
         if (currentGrid != null) {
           string SVLISTState = Converter.CastToString(this.GetStateValue(SVLIST));
 
@@ -410,7 +410,7 @@ namespace Welririx.Billing {
       Result result = Result.Success;
 
       if (disputes != null) {
-        ArrayList employeeList = new ArrayList();
+        ArrayList employeeList;
         result += GetChildEmployeeList(out employeeList);
 
         if (result.IsSuccess) {
@@ -438,7 +438,7 @@ namespace Welririx.Billing {
 
         if (result.IsSuccess) {
           foreach (IEmployee employee in employees) {
-            employeeList.Add(employee.EmployeeID); ;
+            employeeList.Add(employee.EmployeeID);
           }
         }
         else {
