@@ -641,7 +641,7 @@ namespace Welririx.Billing
 					}
 					else
 					{
-						val += this.DisplayMessage(DisputeInfoViewerApplet.m_INVALIDEMPLOYEEID, m_ASSIGNEDTOEditBox);
+						val += this.DisplayMessage(m_INVALIDEMPLOYEEID, m_ASSIGNEDTOEditBox);
 					}
 				}
 			}

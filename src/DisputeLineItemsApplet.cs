@@ -110,7 +110,7 @@ namespace Welririx.Billing
         {
             Result rReturnValue = Result.Success;
             rReturnValue += base.SetDefaultValues();
-            // Set the defaut value of IncludeWarnedLineItems state to false
+            // Set the default value of IncludeWarnedLineItems state to false
             SaveStateValue(m_SVIncludeWarnedLineItem, false);
             IDispute iDispute;
             if (rReturnValue.IsSuccess)
@@ -140,7 +140,7 @@ namespace Welririx.Billing
         /// <summary>
         /// Initialize the Add Dispute AppletPage by setting the Value in
         /// CompList that is required for populating dynamic content,
-        /// Ensures that the Component is valid and initalized before_
+        /// Ensures that the Component is valid and initialized before
         /// OpenModalWindow
         /// </summary>
         /// <param name="p_iBillKey">BillKey Value</param>
@@ -172,7 +172,7 @@ namespace Welririx.Billing
         }
 
         /// <summary>
-        /// This function is called ddduring the page load of the LayoutPage
+        /// This function is called during the page load of the LayoutPage
         /// </summary>
         /// <returns>Result for whether the method succeeds or fail</returns>
         protected override Result InitialLoad()

@@ -11,7 +11,7 @@
 	<wx:GridColumn id="gcLineItem" Text="Line Item" Bind="LineItemSetup.Code" ZoomRule="OnClickLineItemCode" ZoomColumn="gcLineItemKey" />
 	<wx:GridColumn id="gcDescription" Text="Description" Bind="Description" />
 	<wx:GridColumn id="gcType" Text="Type" Bind="Type" />
-	<wx:GridColumn id="gsService" Text="Service" Bind="Service" />
+	<wx:GridColumn id="gcService" Text="Service" Bind="Service" />
 	<wx:GridColumn id="gcAmount" Text="Amount" Bind="Amount" />
 	<wx:GridColumn id="gcPaid" Text="Paid" Bind="Paid" />
 </wx:Grid>

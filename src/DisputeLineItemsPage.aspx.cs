@@ -8,7 +8,7 @@ namespace Welririx.Billing
 	using Welririx.UI.Web.Events;
 
 	/// <summary>
-	/// Add Dispute PagelitApplet
+	/// Add Dispute Pagelet
 	/// </summary>
 	public class DisputeLineItemsPage : Welririx.UI.Web.Controls.Page
 	{
@@ -73,7 +73,7 @@ namespace Welririx.Billing
         
         protected GridColumn		gcType;
         
-        protected GridColumn		gsService;
+        protected GridColumn		gcService;
         
         protected GridColumn		gcAmount;
         

@@ -327,11 +327,11 @@ namespace Welririx.Billing
 
 
             // Dispute Code
-            string strExpenseInvoiceNumber = NullDefault.StringDefault;
-            result += ServerApplication.Strings.LoadLocalString(ref strExpenseInvoiceNumber, this, "gcDisputeCode");
-            gridColumn = new GridColumn("gcDisputeCode", strExpenseInvoiceNumber);
+            string strDisputeCode = NullDefault.StringDefault;
+            result += ServerApplication.Strings.LoadLocalString(ref strDisputeCode, this, "gcDisputeCode");
+            gridColumn = new GridColumn("gcDisputeCode", strDisputeCode);
             gridColumn.DataType = DataType.String;
-            gridColumn.ToolTip = strExpenseInvoiceNumber;
+            gridColumn.ToolTip = strDisputeCode;
             // Clicking a code calls ZoomToDoListGrid by name, so this rule string must match that
             // method's name exactly.
             gridColumn.ZoomColumn = "gcDisputeKey";
@@ -341,12 +341,12 @@ namespace Welririx.Billing
 
 
             // Submission Date
-            string strInvoiceAmount = NullDefault.StringDefault;
-            result += ServerApplication.Strings.LoadLocalString(ref strInvoiceAmount, this, "gcSubmissionDate");
-            gridColumn = new GridColumn("gcSubmissionDate", strInvoiceAmount);
+            string strSubmissionDate = NullDefault.StringDefault;
+            result += ServerApplication.Strings.LoadLocalString(ref strSubmissionDate, this, "gcSubmissionDate");
+            gridColumn = new GridColumn("gcSubmissionDate", strSubmissionDate);
             gridColumn.DataType = DataType.DateTime;
             gridColumn.Format = Welririx.UI.Web.Controls.EditBox.TextFormats.DateMedium;
-            gridColumn.ToolTip = strInvoiceAmount;
+            gridColumn.ToolTip = strSubmissionDate;
             gridColumn.Bind = "Dispute.DisputeDateTime";
             p_grid.Columns.Add(gridColumn);
 

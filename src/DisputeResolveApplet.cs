@@ -319,18 +319,18 @@ namespace Welririx.Billing
 
 			if (p_objGState != null && p_objGState.Length > 0 )
 			{
-				GridState p_objGridState = p_objGState[0] as GridState;
-				if(p_objGridState != null)
+				GridState gsGState = p_objGState[0] as GridState;
+				if(gsGState != null)
 				{
 					IDispute cDispute = CompList.GetByID(m_DISPUTE) as IDispute;
 					if(cDispute != null)
 					{
 						// Only the first selected row is read. Column 0 is the code and column 1
 						// is the description. The description is also copied to its edit box.
-						cDispute.Resolution.Code			= Welririx.Core.Converter.CastToString(p_objGridState.SelectedRows[0].Cells[0].Value);
-						cDispute.Resolution.Description		= Welririx.Core.Converter.CastToString(p_objGridState.SelectedRows[0].Cells[1].Value);
+						cDispute.Resolution.Code			= Welririx.Core.Converter.CastToString(gsGState.SelectedRows[0].Cells[0].Value);
+						cDispute.Resolution.Description		= Welririx.Core.Converter.CastToString(gsGState.SelectedRows[0].Cells[1].Value);
 						rResult += cDispute.Resolution.LoadByKey();
-						rResult += SetControlValueContaining(m_RESOLUTIONDESCRIPTIONEditBox, Welririx.Core.Converter.CastToString(p_objGridState.SelectedRows[0].Cells[1].Value));
+						rResult += SetControlValueContaining(m_RESOLUTIONDESCRIPTIONEditBox, Welririx.Core.Converter.CastToString(gsGState.SelectedRows[0].Cells[1].Value));
 
 						if (rResult.IsSuccess)
 						{

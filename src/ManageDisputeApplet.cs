@@ -27,7 +27,7 @@ namespace Welririx.Billing
 		private const int	m_WIDTH  = 650;
 		private const int	m_HEIGHT = 451;
 
-		private const string  DISPUTEDBYFULLNAMEEditBox = "ebDisputedByFullName";
+		private const string m_DISPUTEDBYFULLNAMEEditBox = "ebDisputedByFullName";
 		private const string m_DISPUTEDBYEditBox ="ebDisputedBy";
 		private const string m_ASSIGNTODESCEditBox ="ebAssignedToDesc";
 		private const string m_ASSIGNTOEditBox ="ebAssignedTo";
@@ -219,7 +219,7 @@ namespace Welririx.Billing
 		{
 			Result result = Result.Success;
 
-			result += SetControlValueContaining(DISPUTEDBYFULLNAMEEditBox,NullDefault.StringDefault);
+			result += SetControlValueContaining(m_DISPUTEDBYFULLNAMEEditBox,NullDefault.StringDefault);
 			if(result.IsSuccess)
 			{
 				IDispute dispute = CompList.GetByID(m_DISPUTE) as IDispute;
@@ -230,7 +230,7 @@ namespace Welririx.Billing
 					{
 						if(!result.IsNoDataFound)
 						{		
-							result += SetControlValueContaining(DISPUTEDBYFULLNAMEEditBox, dispute.DisputedBy.Name);
+							result += SetControlValueContaining(m_DISPUTEDBYFULLNAMEEditBox, dispute.DisputedBy.Name);
 						}
 						else
 						{
@@ -323,7 +323,7 @@ namespace Welririx.Billing
 						if(dispute != null)
 						{
 							dispute.DisputedBy.EmployeeID = Converter.CastToString(gsState.SelectedRows[0].Cells[0].Value);
-							result += SetControlValueContaining(DISPUTEDBYFULLNAMEEditBox, gsState.SelectedRows[0].Cells[2].Value	+ " " +  gsState.SelectedRows[0].Cells[3].Value +  " "  + gsState.SelectedRows[0].Cells[1].Value );
+							result += SetControlValueContaining(m_DISPUTEDBYFULLNAMEEditBox, gsState.SelectedRows[0].Cells[2].Value	+ " " +  gsState.SelectedRows[0].Cells[3].Value +  " "  + gsState.SelectedRows[0].Cells[1].Value );
 						}
 						else
 						{
@@ -401,7 +401,7 @@ namespace Welririx.Billing
 			if(ValidatePageControls())
 			{
 				bool shouldStopProcessing = NullDefault.BoolDefault;
-				bool ignoreBillLineItemInUse = NullDefault.BoolDefault;
+				bool notify = NullDefault.BoolDefault;
 
 				// The flag starts false in SetDefaultValues and becomes true only when the user
 				// answers Yes to the pending-state warning raised during InitialLoad; a No answer
@@ -430,12 +430,11 @@ namespace Welririx.Billing
 						{
 							dispute.DisputedBy.EmployeeID = CurrentUser.Employee.EmployeeID;
 						}
-						// A dispute reason carrying a non-blank log type code tells Add to ignore
-						// a bill line item that is already in use, so such reasons can be saved
-						// where other reasons would be refused.
+						// A dispute reason carrying a non-blank log type code turns on
+						// notification for the added dispute.
 						if(dispute.DisputeCode.LogType.Code.Trim()!= NullDefault.StringDefault)
 						{
-							ignoreBillLineItemInUse = true;
+							notify = true;
 						}
 						// The assignment time is stamped at save, not when the assignee was
 						// picked.
@@ -443,7 +442,7 @@ namespace Welririx.Billing
 						// Add reports through shouldStopProcessing whether the window may close.
 						// For a bill or line item dispute a false value keeps the window open and
 						// shows the partial-permission message instead.
-						result += dispute.Add(includeWarnedLineItem, ignoreBillLineItemInUse, ref shouldStopProcessing);
+						result += dispute.Add(includeWarnedLineItem, notify, ref shouldStopProcessing);
 						if(result.IsSuccess)
 						{
 							// The keys are checked in the order bill, line item, payment, so when
@@ -685,7 +684,7 @@ namespace Welririx.Billing
 			{
 				dispute.DisputeDateTime = DateTime.Now;
 				dispute.DisputedBy.EmployeeID = CurrentUser.UserInfo.Employee.EmployeeID;
-				result += SetControlValueContaining( DISPUTEDBYFULLNAMEEditBox , CurrentUser.UserInfo.Employee.Name);
+				result += SetControlValueContaining(m_DISPUTEDBYFULLNAMEEditBox, CurrentUser.UserInfo.Employee.Name);
 			}
 			else
 			{
