@@ -32,7 +32,7 @@ namespace Welririx.Billing.Tests
 		private static string Value(string p_sSql) => Convert.ToString(Database.Query(p_sSql).Rows[0][0]);
 
 		[Fact]
-		public void J1AssignFromDisputesIRaisedReloadsTheList()
+		public void AssignFromDisputesIRaisedReloadsTheList()
 		{
 			string sScreen = Run("login E1", "todo DisputePendingListApplet");
 			Assert.Contains("2 | DUP |  | Di E Fox", sScreen);
@@ -45,7 +45,7 @@ namespace Welririx.Billing.Tests
 		}
 
 		[Fact]
-		public void J2AssignPickedFromTheSearchReloadsTheReviewList()
+		public void AssignPickedFromTheSearchReloadsTheReviewList()
 		{
 			string sScreen = Run("login E2", "todo DisputePendingToReviewListApplet");
 			Assert.Contains("1 | DUP |  | Ann B Lee", sScreen);
@@ -73,7 +73,7 @@ namespace Welririx.Billing.Tests
 		}
 
 		[Fact]
-		public void J3AssignsEveryDisputeGiven()
+		public void AssignsEveryDisputeGiven()
 		{
 			string sScreen = Run("login E1", "open DisputeAssignApplet 1 2");
 			Assert.Contains("ebAssignedOn = " + DateTime.Now.ToString("yyyy-MM-dd"), sScreen);
@@ -95,7 +95,7 @@ namespace Welririx.Billing.Tests
 		}
 
 		[Fact]
-		public void J4ResolvesWithAPickedResolutionWithoutLogging()
+		public void ResolvesWithAPickedResolutionWithoutLogging()
 		{
 			string sScreen = Run("login E1", "open DisputeResolveApplet 1");
 			Assert.Contains("ebResolvedByFullName = Ann B Lee", sScreen);
@@ -117,7 +117,7 @@ namespace Welririx.Billing.Tests
 		}
 
 		[Fact]
-		public void J5RaisesAPaymentDispute()
+		public void RaisesAPaymentDispute()
 		{
 			string sScreen = Run("login E2", "open ManageDisputeApplet - - 501");
 			Assert.Contains("Window: Dispute Payment", sScreen);
@@ -156,7 +156,7 @@ namespace Welririx.Billing.Tests
 		}
 
 		[Fact]
-		public void J6DisputesTheSelectedLineItemsAndListsThoseRefused()
+		public void DisputesTheSelectedLineItemsAndListsThoseRefused()
 		{
 			string sScreen = Run("login E1", "open DisputeLineItemsApplet 101 - -");
 			Assert.Contains("Some line items of this bill are pending", sScreen);
@@ -185,7 +185,7 @@ namespace Welririx.Billing.Tests
 		}
 
 		[Fact]
-		public void J7EditsAndResolvesADisputeInItsViewer()
+		public void EditsAndResolvesADisputeInItsViewer()
 		{
 			string sScreen = Run("login E1", "open DisputeInfoViewerApplet 1");
 			Assert.Contains("lblDisputeTypeName = Line Item", sScreen);
@@ -204,7 +204,7 @@ namespace Welririx.Billing.Tests
 		}
 
 		[Fact]
-		public void J8ItemViewersOpenOnTheDisputedItemAndTheLineItemsReloadOnClose()
+		public void ItemViewersOpenOnTheDisputedItemAndTheLineItemsReloadOnClose()
 		{
 			string sScreen = Run("login E1", "open DisputeInfoViewerApplet 1", "click lblDisputeTypeName");
 			Assert.Contains("Window: Line Item (ManageLineItemInfoviewerApplet)", sScreen);
